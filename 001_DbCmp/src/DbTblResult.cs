@@ -1,0 +1,10 @@
+namespace DbCmp
+{
+	/// <summary>
+	/// Per-table result status, starting as SAME.
+	/// </summary>
+	public class DbTblResult
+	{
+		public CMP_TBL_STATUS dbTblStatus = CMP_TBL_STATUS.SAME;
+	}
+}
