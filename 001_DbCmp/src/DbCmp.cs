@@ -48,7 +48,8 @@ namespace DbCmp
 		DIFFERENT			= 0x00002,
 		DIFFERENT_ROW_COUNT = 0x00010,
 		ADDITIONAL			= 0x00004,
-		MISSING				= 0x00008
+		MISSING				= 0x00008,
+		NOT_PROPERLY_DEFINED	= 0x00020
 	}
 
 	public class DbUtil

@@ -282,14 +282,14 @@ namespace DbCmp
 
 				string globalClause = null;
 
-				// When only missing values exist, no clause is produced, so all[0] stays null.
+				// When only one kind of values exists, its list alone is the clause.
 				if (missingStrb.ToString().Length > 0 && additionalStrb.ToString().Length > 0)
 				{
 					globalClause = missingStrb.ToString() + " AND " + additionalStrb.ToString();
 				}
-				else if (missingStrb.ToString().Length == 0 && additionalStrb.ToString().Length > 0)
+				else
 				{
-					globalClause = additionalStrb.ToString();
+					globalClause = missingStrb.ToString() + additionalStrb.ToString();
 				}
 
 				if (string.IsNullOrEmpty(globalClause))
@@ -366,14 +366,16 @@ namespace DbCmp
 					all[2] = additionalStrb.ToString();
 				}
 
+				// [1] and [2] select the missing and the additional rows, so the rows that both
+				// sides hold are those that neither selects.
 				string globalClause = "";
 				if (missingListClone.Count > 0 && additionalListClone.Count > 0)
 				{
-					globalClause = all[1] + " AND " + all[2];
+					globalClause = " NOT (" + all[1] + ") AND NOT (" + all[2] + ")";
 				}
-				else if (missingListClone.Count == 0 && additionalListClone.Count > 0)
+				else if (missingListClone.Count > 0 || additionalListClone.Count > 0)
 				{
-					globalClause = all[2];
+					globalClause = " NOT (" + all[1] + all[2] + ")";
 				}
 
 				if (globalClause.Length == 0)

@@ -7,4 +7,11 @@ namespace DbCmp
 	{
 		public CMP_TBL_STATUS dbTblStatus = CMP_TBL_STATUS.SAME;
 	}
+
+	/// <summary>
+	/// Result of the comparison of a table pair's structures.
+	/// </summary>
+	public class DbMetaResult : DbTblResult
+	{
+	}
 }

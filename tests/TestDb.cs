@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using DbCmp;
+using Mono.Data.Sqlite;
+
+namespace DbCmpTests
+{
+    /// <summary>
+    /// Makes SQLite databases for the SQL Server stand-in in one temporary data folder.
+    /// </summary>
+    public static class TestDb
+    {
+        public static readonly string DataDir = MakeDataDir();
+
+        static string MakeDataDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "dbcmp-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("SQLSERVER_DATA_DIR", dir);
+            return dir;
+        }
+
+        /// <summary>Creates the database file and runs the statements in it.</summary>
+        public static void Create(string database, params string[] statements)
+        {
+            using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(DataDir, database + ".db")))
+            {
+                c.Open();
+                foreach (string sql in statements)
+                {
+                    new SqliteCommand(sql, c).ExecuteNonQuery();
+                }
+            }
+        }
+
+        /// <summary>A side of the comparison, connected as UcConnection connects it.</summary>
+        public static DbDs Connect(string database)
+        {
+            DbDs ds = new DbDs(new DbConn());
+            ds.GetDatabasesNames();
+            ds.dbConn.database = database;
+            return ds;
+        }
+
+        public static int Main(string[] args)
+        {
+            if (args.Length > 0 && args[0] == "tamper")
+            {
+                using (Microsoft.Win32.RegistryKey k = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"DbCmp14Trial\DbCmp14Trial", true))
+                {
+                    k.SetValue("Code", "changed");
+                }
+            }
+            Console.Write(DbCmpTrial.DbCmpTrialClass.IsExpired());
+            return 0;
+        }
+    }
+}
