@@ -506,9 +506,22 @@ namespace MelraNia
 			__parent.SetSynchronized(b);
 		}
 		
+		/// <summary>
+		/// The totals over all results, in the resume's order: diff, same, missing, additional
+		/// and not supported.
+		/// </summary>
 		public List<int> GetStats()
 		{
-			return new List<int>();
+			List<int> stats = new List<int> { 0, 0, 0, 0, 0 };
+			foreach ( DbCmp.DbDataResult dr in dbDataResultList )
+			{
+				stats[0] += dr.diff;
+				stats[1] += dr.same;
+				stats[2] += dr.missRows;
+				stats[3] += dr.addiRows;
+				stats[4] += dr.not_supp;
+			}
+			return stats;
 		}
 		
 		public bool AnyScript()
@@ -815,6 +828,12 @@ namespace MelraNia
 				// Taken from the dialog whatever it returned, so a cancelled run still replaces
 				// earlier results.
 				this.dbDataResultList = sd.dbDataResultList;
+				List<int> stats = GetStats();
+				dbDsPair.diff = stats[0];
+				dbDsPair.same = stats[1];
+				dbDsPair.missRows = stats[2];
+				dbDsPair.addiRows = stats[3];
+				dbDsPair.not_supp = stats[4];
 				
 				Cursor.Current = Cursors.Default;
 				

@@ -192,7 +192,7 @@ namespace MelraNia
             }
 
             txtStatus.Text = string.Format("Source(s): {0}, Mirror(s): {1}, Connected:{2}, Missing(s): {3}, Additional(s): {4}",
-                source_tables_mirror.Count, source_tables_source.Count, source_tables_mirror.Count - added, added, missing);
+                source_tables_source.Count, source_tables_mirror.Count, source_tables_source.Count - added, added, missing);
         }
 
         private void SuggestColumns()
@@ -591,9 +591,9 @@ namespace MelraNia
                     dbTblPairList[i].cmpTblStatus = ((DbTblResult)dbres).dbTblStatus;
 
                     if (((DbTblResult)dbres).dbTblStatus == CMP_TBL_STATUS.NOT_PROPERLY_DEFINED)
-                        dbTblPairList[i].isCompared = true;
-                    else
                         dbTblPairList[i].isCompared = false;
+                    else
+                        dbTblPairList[i].isCompared = true;
                 }
             }
             Cursor.Current = Cursors.Default;
