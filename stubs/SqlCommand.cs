@@ -48,6 +48,10 @@ namespace System.Data.SqlClient
 			{
 				throw new InvalidOperationException("ExecuteReader requires an open connection.");
 			}
+			if (connection.openReader != null)
+			{
+				throw new InvalidOperationException("The connection already has an open reader, which must be closed first.");
+			}
 			try
 			{
 				SqliteCommand cmd = new SqliteCommand(connection.Translate(commandText), connection.sqlite);
@@ -55,7 +59,7 @@ namespace System.Data.SqlClient
 				{
 					cmd.Parameters.AddWithValue(p.Key, p.Value);
 				}
-				return new SqlDataReader(cmd.ExecuteReader());
+				return connection.openReader = new SqlDataReader(cmd.ExecuteReader(), connection);
 			}
 			catch (SqliteException e)
 			{
@@ -80,10 +84,12 @@ namespace System.Data.SqlClient
 	public class SqlDataReader
 	{
 		private SqliteDataReader rdr;
+		private SqlConnection connection;
 
-		internal SqlDataReader(SqliteDataReader rdr)
+		internal SqlDataReader(SqliteDataReader rdr, SqlConnection connection)
 		{
 			this.rdr = rdr;
+			this.connection = connection;
 		}
 
 		public int FieldCount
@@ -146,6 +152,7 @@ namespace System.Data.SqlClient
 		public void Close()
 		{
 			rdr.Close();
+			connection.openReader = null;
 		}
 	}
 }

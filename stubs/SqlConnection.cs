@@ -17,6 +17,8 @@ namespace System.Data.SqlClient
 		private string server = "";
 		private string database = "master";
 		internal SqliteConnection sqlite;
+		// As on SQL Server, a connection runs one reader at a time.
+		internal SqlDataReader openReader;
 
 		private static readonly Regex catalogRegex = new Regex(
 			@"master\s*\.\s*\.\s*sysdatabases|(?:\[((?:[^\]]|\]\])+)\]|(\w+))\s*\.\s*\[?(INFORMATION_SCHEMA|sys)\]?\s*\.\s*\[?(\w+)\]?",
@@ -71,6 +73,7 @@ namespace System.Data.SqlClient
 				sqlite.Dispose();
 				sqlite = null;
 			}
+			openReader = null;
 		}
 
 		public void Dispose()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -114,10 +115,10 @@ namespace DbCmpTests
 
             string script = Script(result);
             Assert.StartsWith("USE [data_one_mir]", script);
-            Assert.Contains("INSERT INTO [t] ([id],[name]) VALUES (1,'one')", script);
+            Assert.Contains("INSERT INTO [t] ([id],[name]) VALUES (1,N'one')", script);
             Assert.Contains("DELETE FROM [t]  WHERE  [id] = 5", script);
             Assert.Contains("DELETE FROM [t]  WHERE  [id] = 3", script);
-            Assert.Contains("INSERT INTO [t] ([id],[name]) VALUES (3,'three')", script);
+            Assert.Contains("INSERT INTO [t] ([id],[name]) VALUES (3,N'three')", script);
             Assert.DoesNotContain("[id] = 2", script);
         }
 
@@ -148,9 +149,37 @@ namespace DbCmpTests
             Assert.Equal(1, result.same);
 
             string script = Script(result);
-            Assert.Contains("INSERT INTO [t] ([a],[b],[v]) VALUES (1,'x',10)", script);
-            Assert.Contains("DELETE FROM [t]  WHERE  [a] = 3 AND  [b] = 'z'", script);
-            Assert.Contains("DELETE FROM [t]  WHERE  [a] = 2 AND  [b] = 'x'", script);
+            Assert.Contains("INSERT INTO [t] ([a],[b],[v]) VALUES (1,N'x',10)", script);
+            Assert.Contains("DELETE FROM [t]  WHERE  [a] = 3 AND  [b] = N'z'", script);
+            Assert.Contains("DELETE FROM [t]  WHERE  [a] = 2 AND  [b] = N'x'", script);
+
+            // With IN, the clause selects the listed rows, as a single key's IN list does.
+            DbCmpKeys keys = new DbCmpKeys();
+            keys.sourceKeysDict.Add("1;x", new ArrayList { 1, "x" });
+            keys.sourceKeysDict.Add("1;y", new ArrayList { 1, "y" });
+            keys.mirrorKeysDict.Add("1;y", new ArrayList { 1, "y" });
+            DbTbl src = result.srcDbTbl;
+            Assert.Equal(1, TestDb.Count("data_two_src", src.GetSelectQuery(keys.GetWhere(ref src, "IN")[0], null)));
+        }
+
+        [Fact]
+        public void DataCompareWithADateKeyLastInTheMirrorScriptsNullsUnicodeAndDates()
+        {
+            DbTblPair pair = MakePair("data_date", 0, "d datetime NOT NULL, b varbinary(4) NULL, f bit NULL, s varchar(9) NULL, u nvarchar(9) NULL, dd date NULL",
+                "b varbinary(4) NULL, f bit NULL, s varchar(9) NULL, u nvarchar(9) NULL, dd date NULL, d datetime NOT NULL",
+                new[] { "'2024-01-01T10:20:30.123', NULL, NULL, NULL, 'Zoë Ж', '2024-03-04'", "'2024-01-02T00:00:00.000', X'01', 1, 'a', 'b', NULL" },
+                new[] { "X'01', 1, 'a', 'c', NULL, '2024-01-02T00:00:00.000'", "NULL, NULL, NULL, NULL, NULL, '2024-01-03T00:00:00.000'" });
+            pair.dbColPairList[0].isKey = pair.srcDbTbl.dbColList[0].isKeyCmp = pair.mirDbTbl.dbColList[5].isKeyCmp = true;
+            DbDataResult result = pair.DataCompare();
+
+            Assert.Equal(1, result.missRows);
+            Assert.Equal(1, result.addiRows);
+            Assert.Equal(1, result.diff);
+
+            string script = Script(result);
+            Assert.Contains("VALUES ('2024-01-01T10:20:30.123',null,null,null,N'Zoë Ж','2024-03-04T00:00:00.000')", script);
+            Assert.Contains("DELETE FROM [t]  WHERE  [d] = '2024-01-03T00:00:00.000'", script);
+            Assert.Contains("DELETE FROM [t]  WHERE  [d] = '2024-01-02T00:00:00.000'", script);
         }
 
         [Fact]
@@ -180,6 +209,19 @@ namespace DbCmpTests
             Assert.Contains("--switch off a constraint: FK_c_0 ", script);
             Assert.Contains("ALTER TABLE [c] NOCHECK CONSTRAINT ALL", script);
             Assert.Contains("ALTER TABLE [c] CHECK CONSTRAINT ALL", script);
+
+            // A foreign key of two columns is one constraint, read without disturbing the next query.
+            TestDb.Create("script2_src", "CREATE TABLE q (a int IDENTITY(1,1) NOT NULL, b int NOT NULL, PRIMARY KEY (a, b))", "INSERT INTO q VALUES (1, 1)");
+            TestDb.Create("script2_mir", "CREATE TABLE q (a int IDENTITY(1,1) NOT NULL, b int NOT NULL, PRIMARY KEY (a, b))",
+                "CREATE TABLE r (id int NOT NULL PRIMARY KEY, qa int, qb int, FOREIGN KEY (qa, qb) REFERENCES q (a, b))");
+            src = TestDb.Connect("script2_src").GetTables()[0];
+            mir = TestDb.Connect("script2_mir").GetTables()[0];
+            src.dbColList[0].isKeyCmp = mir.dbColList[0].isKeyCmp = true;
+
+            script = Script(new DbTblPair(src, mir).DataCompare());
+
+            Assert.Contains("ALTER TABLE [r] NOCHECK CONSTRAINT ALL", script);
+            Assert.Contains("SET IDENTITY_INSERT [q] ON", script);
         }
 
         [Fact]

@@ -130,10 +130,10 @@ namespace DbCmpTests
             UcCompare uc = Find<UcCompare>(Compared(), "ucCompare");
             string script = string.Concat(uc.SaveTempScript().Select(File.ReadAllText));
 
-            Assert.Contains("INSERT INTO [a] ([id],[name]) VALUES (1,'one')", script);
+            Assert.Contains("INSERT INTO [a] ([id],[name]) VALUES (1,N'one')", script);
             Assert.Contains("DELETE FROM [a]  WHERE  [id] = 4", script);
             Assert.Contains("DELETE FROM [a]  WHERE  [id] = 2", script);
-            Assert.Contains("INSERT INTO [a] ([id],[name]) VALUES (2,'two')", script);
+            Assert.Contains("INSERT INTO [a] ([id],[name]) VALUES (2,N'two')", script);
         }
     }
 }

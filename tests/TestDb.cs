@@ -33,6 +33,16 @@ namespace DbCmpTests
             }
         }
 
+        /// <summary>The number of rows that the query gives in the database.</summary>
+        public static int Count(string database, string query)
+        {
+            using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(DataDir, database + ".db")))
+            {
+                c.Open();
+                return Convert.ToInt32(new SqliteCommand("SELECT count(*) FROM (" + query + ")", c).ExecuteScalar());
+            }
+        }
+
         /// <summary>A side of the comparison, connected as UcConnection connects it.</summary>
         public static DbDs Connect(string database)
         {

@@ -57,12 +57,12 @@ namespace DbCmp
 		private DbUtil() {}
 
 		/// <summary>
-		/// Columns with a collation return 0; otherwise bit is 5, image or varbinary 4,
-		/// smalldatetime or datetime -1, and any other type 1.
+		/// Columns with a collation, and uniqueidentifier, return 0; otherwise bit is 5, image or
+		/// varbinary 4, smalldatetime, datetime, datetime2 or date -1, and any other type 1.
 		/// </summary>
 		public static int GetDbColType (DbCol column)
 		{
-			if (column.collation == null || column.collation.Length == 0)
+			if ((column.collation == null || column.collation.Length == 0) && column.typeName.ToLower() != "uniqueidentifier")
 			{
 				if (column.typeName .ToLower() == "bit")
 				{
@@ -74,7 +74,9 @@ namespace DbCmp
 					return 4;
 				}
 				else if (column.typeName .ToLower() == "smalldatetime"
-					  || column.typeName .ToLower() == "datetime")
+					  || column.typeName .ToLower() == "datetime"
+					  || column.typeName .ToLower() == "datetime2"
+					  || column.typeName .ToLower() == "date")
 				{
 					return -1;
 				}

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -28,10 +29,10 @@ namespace DbCmp
 		}
 
 		/// <summary>
-		/// Returns three slots: [0] is a full WHERE clause, [1] is the missing-rows fragment and
-		/// [2] is the additional-rows fragment. The fragments are filled only for multi-column
-		/// keys; with one key column, [1] and [2] stay null. With no compared key columns, all
-		/// three are null.
+		/// Returns three slots: [0] is a full WHERE clause, [1] is the fragment over the missing keys
+		/// and [2] the one over the additional keys, each NOT IN or IN as notOrIn says. The
+		/// fragments are filled only for multi-column keys; with one key column, [1] and [2] stay
+		/// null. With no compared key columns, all three are null.
 		/// </summary>
 		public string[] GetWhere(ref DbTbl dbTbl, string notOrIn)
 		{
@@ -54,7 +55,7 @@ namespace DbCmp
 				if (dbCol.isKeyCmp)
 				{
 					// The value stored is the collation. An empty collation is taken to mean a
-					// non-character column, which is then written unquoted.
+					// non-character column, which is then written as NoCollationValue gives it.
 					keysDict.Add(dbCol.colName, dbCol.collation);
 				}
 			}
@@ -86,7 +87,7 @@ namespace DbCmp
 					ArrayList tmpValList = (ArrayList)this.missingKeyList[j1];
 					if (current_key.Value == null || current_key.Value.Length == 0)
 					{
-						missingList.Add(string.Format("{0},", tmpValList[0]));
+						missingList.Add(string.Format("{0},", DbCmpKeys.NoCollationValue(tmpValList[0])));
 					}
 					else
 					{
@@ -98,7 +99,7 @@ namespace DbCmp
 				ArrayList valList = (ArrayList)this.missingKeyList[j1];
 				if (current_key.Value == null || current_key.Value.Length == 0)
 				{
-					missingList.Add(string.Format("{0}", valList[0]));
+					missingList.Add(string.Format("{0}", DbCmpKeys.NoCollationValue(valList[0])));
 				}
 				else
 				{
@@ -141,7 +142,7 @@ namespace DbCmp
 
 						if (current_key.Value == null || current_key.Value.Length == 0)
 						{
-							missingVal = string.Format(" [{0}]={1} ", current_key.Key, valList[vk]);
+							missingVal = string.Format(" [{0}]={1} ", current_key.Key, DbCmpKeys.NoCollationValue(valList[vk]));
 						}
 						else
 						{
@@ -186,7 +187,7 @@ namespace DbCmp
 					ArrayList tmpValList = (ArrayList)this.additionalKeysList[j1];
 					if (current_key.Value == null || current_key.Value.Length == 0)
 					{
-						additionalList.Add(string.Format("{0},", tmpValList[0]));
+						additionalList.Add(string.Format("{0},", DbCmpKeys.NoCollationValue(tmpValList[0])));
 					}
 					else
 					{
@@ -196,7 +197,7 @@ namespace DbCmp
 				ArrayList valList = (ArrayList)this.additionalKeysList[j1];
 				if (current_key.Value == null || current_key.Value.Length == 0)
 				{
-					additionalList.Add(string.Format("{0}", valList[0]));
+					additionalList.Add(string.Format("{0}", DbCmpKeys.NoCollationValue(valList[0])));
 				}
 				else
 				{
@@ -237,7 +238,7 @@ namespace DbCmp
 
 						if (current_key.Value == null || current_key.Value.Length == 0)
 						{
-							additionalVal = string.Format(" [{0}] = {1} ", current_key.Key, valList[ik]);
+							additionalVal = string.Format(" [{0}] = {1} ", current_key.Key, DbCmpKeys.NoCollationValue(valList[ik]));
 						}
 						else
 						{
@@ -326,7 +327,9 @@ namespace DbCmp
 				else
 				{
 					StringBuilder missingStrb = new StringBuilder();
-					missingStrb.Append(" NOT (");
+					// The per-row not() terms already exclude the listed rows, as NOT IN does; IN
+					// negates them once more to select the listed rows.
+					missingStrb.Append(notOrIn == "IN" ? " NOT (" : " (");
 					foreach (string missingS in missingListClone.ToArray())
 					{
 						missingStrb.Append(missingS);
@@ -355,7 +358,7 @@ namespace DbCmp
 				else
 				{
 					StringBuilder additionalStrb = new StringBuilder();
-					additionalStrb.Append(" NOT (");
+					additionalStrb.Append(notOrIn == "IN" ? " NOT (" : " (");
 					foreach (string additionalS in additionalListClone.ToArray())
 					{
 						additionalStrb.Append(additionalS);
@@ -366,16 +369,16 @@ namespace DbCmp
 					all[2] = additionalStrb.ToString();
 				}
 
-				// [1] and [2] select the missing and the additional rows, so the rows that both
-				// sides hold are those that neither selects.
+				// As with one key column, both fragments must hold; with NOT, the rows that both
+				// sides hold are those that neither list names.
 				string globalClause = "";
 				if (missingListClone.Count > 0 && additionalListClone.Count > 0)
 				{
-					globalClause = " NOT (" + all[1] + ") AND NOT (" + all[2] + ")";
+					globalClause = all[1] + " AND " + all[2];
 				}
 				else if (missingListClone.Count > 0 || additionalListClone.Count > 0)
 				{
-					globalClause = " NOT (" + all[1] + all[2] + ")";
+					globalClause = all[1] + all[2];
 				}
 
 				if (globalClause.Length == 0)
@@ -390,6 +393,20 @@ namespace DbCmp
 			}
 
 			return all;
+		}
+
+		/// <summary>
+		/// A key value of a column without collation: a date/time becomes a quoted ISO 8601 literal,
+		/// which the server reads whatever its language, and a uniqueidentifier is quoted; a number
+		/// stays as it is.
+		/// </summary>
+		private static object NoCollationValue(object value)
+		{
+			if (value is DateTime)
+			{
+				return "'" + ((DateTime)value).ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture) + "'";
+			}
+			return value is Guid ? "'" + value + "'" : value;
 		}
 
 		/// <summary>

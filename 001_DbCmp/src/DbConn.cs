@@ -44,9 +44,9 @@ namespace DbCmp
 
 			try
 			{
-				// The connection is disposed only when it is open; a closed or broken connection
-				// is left undisposed.
-				if (this.connection.State != System.Data.ConnectionState.Closed && this.connection.State != System.Data.ConnectionState.Broken)
+				// The connection is closed and disposed when it is open or broken; a closed
+				// connection is left undisposed.
+				if (this.connection.State != System.Data.ConnectionState.Closed)
 				{
 					this.connection.Close();
 					this.connection.Dispose();

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Data;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 namespace DbCmp
@@ -207,10 +208,9 @@ namespace DbCmp
                                         // 'O''Brien'.
                                         s = s.Replace("'", "''");
                                     }
-                                    // A null or empty value becomes the empty string '' rather
-                                    // than SQL null, because Convert.ToString of null yields an
-                                    // empty string.
-                                    insertScript.Add("'" + s + "'");
+                                    // A database null stays null; any other value becomes a
+                                    // Unicode literal, so text outside the code page is kept.
+                                    insertScript.Add(value is DBNull ? "null" : "N'" + s + "'");
                                     break;
                                 case DATETIME_TYPE:
                                     if (value == null)
@@ -220,25 +220,24 @@ namespace DbCmp
                                     else
                                     {
                                         s = "";
-                                        s = Convert.ToString(value);
+                                        s = string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-ddTHH:mm:ss.fff}", value);
                                         if (s.Length == 0)
                                         {
                                             insertScript.Add("null");
                                         }
                                         else
                                         {
-                                            // The date is written with the current culture's
-                                            // default format. The server must be able to parse
-                                            // that text under its own language and date settings.
+                                            // The date is written in ISO 8601 with milliseconds,
+                                            // which the server parses under any language and date
+                                            // settings.
                                             insertScript.Add("'" + s + "'");
                                         }
                                     }
                                     break;
                                 case BINARY_TYPE:
-                                    // This cast throws InvalidCastException when the cell holds
-                                    // DBNull, so the null check on the next line only catches a
-                                    // real null reference.
-                                    Byte[] byteArray = (Byte[])value;
+                                    // A cell holding DBNull gives no array and is written as
+                                    // null.
+                                    Byte[] byteArray = value as Byte[];
                                     if (byteArray == null || byteArray.Length == 0)
                                     {
                                         insertScript.Add("null");
@@ -257,10 +256,15 @@ namespace DbCmp
                                 case BOOLEAN_TYPE:
                                     s = "";
                                     s = Convert.ToString(value);
-                                    // The value is round-tripped through its string form.
-                                    // Convert.ToBoolean accepts only "True" or "False" without
-                                    // regard to case, so any other text throws FormatException.
-                                    if (Convert.ToBoolean(s))
+                                    // A database null is written as null; any other value is
+                                    // round-tripped through its string form. Convert.ToBoolean
+                                    // accepts only "True" or "False" without regard to case, so
+                                    // any other text throws FormatException.
+                                    if (value is DBNull)
+                                    {
+                                        insertScript.Add("null");
+                                    }
+                                    else if (Convert.ToBoolean(s))
                                     {
                                         insertScript.Add(1 + "");
                                     }
@@ -281,11 +285,10 @@ namespace DbCmp
                         insertScript.Add(Environment.NewLine);
 
 
-                        // commitCounter is compared before it is incremented, so the first batch
-                        // closes after COMMITED_ROWS_COUNT + 1 rows. For example, with 500 the
-                        // first COMMIT follows row 501. Later batches also hold 501 rows, because
-                        // the counter restarts at 0 and the comparison runs first again.
-                        if (commitCounter++ >= COMMITED_ROWS_COUNT)
+                        // commitCounter is incremented before it is compared, so each batch
+                        // closes after COMMITED_ROWS_COUNT rows. For example, with 500 the first
+                        // COMMIT follows row 500, and the counter then restarts at 0.
+                        if (++commitCounter >= COMMITED_ROWS_COUNT)
                         {
                             // IDENTITY_INSERT is switched off before COMMIT and on again after the
                             // next BEGIN TRANSACTION. This way every transaction block in the
@@ -337,21 +340,19 @@ namespace DbCmp
                         deleteScript.Add(deleteStmt);
                         whereStmt = new StringBuilder();
 
-                        // Only the first keyCount columns of additionalTable are used in the WHERE
-                        // clause. The key columns must therefore come first and in the same order
-                        // as mirDbTbl.dbColList. When keyCount is 0 the WHERE clause is empty, and
-                        // the statement becomes an unconditional DELETE.
+                        // The mirror columns of the keyCount key pairs are used in the WHERE
+                        // clause, wherever they stand in additionalTable. When keyCount is 0 the
+                        // WHERE clause is empty, and the statement becomes an unconditional DELETE.
                         for (var i = 0; i < this.keyCount; i++)
                         {
-                            DataColumn col = this.additionalTable.Columns[i];
+                            DataColumn col = this.additionalTable.Columns[dbColPairList.FindAll(p => p.isKey)[i].mir_column.colName];
                             object value = row[col];
 
                             whereStmt.AppendFormat(" [{0}] = ", col.ColumnName);
 
                             string s = "";
-                            // WHERE values are typed from mirDbTbl.dbColList at the same index as
-                            // the additionalTable column.
-                            DbCol dbCol = mirDbTbl.dbColList[i];   // assume that both tables have same primary keys
+                            // WHERE values are typed from the mirror column of the same name.
+                            DbCol dbCol = mirDbTbl.dbColList.Find(c => c.colName == col.ColumnName);
                             switch (DbUtil.GetDbColType(dbCol))
                             {
                                 case NUMBER_TYPE:
@@ -381,7 +382,7 @@ namespace DbCmp
                                     {
                                         s = s.Replace("'", "''");
                                     }
-                                    whereStmt.Append("'" + s + "'");
+                                    whereStmt.Append("N'" + s + "'");
                                     break;
                                 case DATETIME_TYPE:
                                     if (value == null)
@@ -391,7 +392,7 @@ namespace DbCmp
                                     else
                                     {
                                         s = "";
-                                        s = Convert.ToString(value);
+                                        s = string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-ddTHH:mm:ss.fff}", value);
                                         if (s.Length == 0)
                                         {
                                             whereStmt.Append("null");
@@ -403,7 +404,7 @@ namespace DbCmp
                                     }
                                     break;
                                 case BINARY_TYPE:
-                                    Byte[] byteArray = (Byte[])value;
+                                    Byte[] byteArray = value as Byte[];
                                     if (byteArray == null || byteArray.Length == 0)
                                     {
                                         whereStmt.Append("null");
@@ -419,7 +420,11 @@ namespace DbCmp
                                 case BOOLEAN_TYPE:
                                     s = "";
                                     s = Convert.ToString(value);
-                                    if (Convert.ToBoolean(s))
+                                    if (value is DBNull)
+                                    {
+                                        whereStmt.Append("null");
+                                    }
+                                    else if (Convert.ToBoolean(s))
                                     {
                                         whereStmt.Append(1 + "");
                                     }
@@ -489,7 +494,7 @@ namespace DbCmp
                                         whereStmt.AppendFormat(" [{0}] = ", col.ColumnName);
 
                                         string s = "";
-                                        DbCol dbCol = mirDbTbl.dbColList[i];   // assume that both tables have same primary keys
+                                        DbCol dbCol = pair.mir_column;
                                         switch (DbUtil.GetDbColType(dbCol))
                                         {
                                             case NUMBER_TYPE:
@@ -519,7 +524,7 @@ namespace DbCmp
                                                 {
                                                     s = s.Replace("'", "''");
                                                 }
-                                                whereStmt.Append("'" + s + "'");
+                                                whereStmt.Append("N'" + s + "'");
                                                 break;
                                             case DATETIME_TYPE:
                                                 if (value == null)
@@ -529,7 +534,7 @@ namespace DbCmp
                                                 else
                                                 {
                                                     s = "";
-                                                    s = Convert.ToString(value);
+                                                    s = string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-ddTHH:mm:ss.fff}", value);
                                                     if (s.Length == 0)
                                                     {
                                                         whereStmt.Append("null");
@@ -541,7 +546,7 @@ namespace DbCmp
                                                 }
                                                 break;
                                             case BINARY_TYPE:
-                                                Byte[] byteArray = (Byte[])value;
+                                                Byte[] byteArray = value as Byte[];
                                                 if (byteArray == null || byteArray.Length == 0)
                                                 {
                                                     whereStmt.Append("null");
@@ -557,7 +562,11 @@ namespace DbCmp
                                             case BOOLEAN_TYPE:
                                                 s = "";
                                                 s = Convert.ToString(value);
-                                                if (Convert.ToBoolean(s))
+                                                if (value is DBNull)
+                                                {
+                                                    whereStmt.Append("null");
+                                                }
+                                                else if (Convert.ToBoolean(s))
                                                 {
                                                     whereStmt.Append(1 + "");
                                                 }
@@ -674,7 +683,7 @@ namespace DbCmp
                                             {
                                                 s = s.Replace("'", "''");
                                             }
-                                            updateInsertScript.Add("'" + s + "'");
+                                            updateInsertScript.Add(value is DBNull ? "null" : "N'" + s + "'");
                                             break;
                                         case DATETIME_TYPE:
                                             if (value == null)
@@ -684,7 +693,7 @@ namespace DbCmp
                                             else
                                             {
                                                 s = "";
-                                                s = Convert.ToString(value);
+                                                s = string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-ddTHH:mm:ss.fff}", value);
                                                 if (s.Length == 0)
                                                 {
                                                     updateInsertScript.Add("null");
@@ -696,7 +705,7 @@ namespace DbCmp
                                             }
                                             break;
                                         case BINARY_TYPE:
-                                            Byte[] byteArray = (Byte[])value;
+                                            Byte[] byteArray = value as Byte[];
                                             if (byteArray == null || byteArray.Length == 0)
                                             {
                                                 updateInsertScript.Add("null");
@@ -712,7 +721,11 @@ namespace DbCmp
                                         case BOOLEAN_TYPE:
                                             s = "";
                                             s = Convert.ToString(value);
-                                            if (Convert.ToBoolean(s))
+                                            if (value is DBNull)
+                                            {
+                                                updateInsertScript.Add("null");
+                                            }
+                                            else if (Convert.ToBoolean(s))
                                             {
                                                 updateInsertScript.Add(1 + "");
                                             }
@@ -737,10 +750,10 @@ namespace DbCmp
                                 updateInsertScript.Add(Environment.NewLine);
 
 
-                                // This uses the same post-increment comparison as the insert
-                                // section, so each batch holds COMMITED_ROWS_COUNT + 1 rows. Only
+                                // This uses the same pre-increment comparison as the insert
+                                // section, so each batch holds COMMITED_ROWS_COUNT rows. Only
                                 // rows whose status is non-zero advance the counter.
-                                if (commitCounter++ >= COMMITED_ROWS_COUNT)
+                                if (++commitCounter >= COMMITED_ROWS_COUNT)
                                 {
                                     if (mirDbTbl.IsIdentity)
                                     {

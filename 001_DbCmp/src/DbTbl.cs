@@ -150,7 +150,7 @@ namespace DbCmp
 
 		/// <summary>
 		/// Sets IsIdentity when any identity column belongs to a table with this name, in any
-		/// schema. Non-SQL errors are swallowed and leave the flag unchanged.
+		/// schema. Non-SQL errors are passed on to the caller.
 		/// </summary>
 		public void IsIdentityIn()
 		{
@@ -191,14 +191,15 @@ namespace DbCmp
 			}
 			catch (Exception e)
 			{
+				throw;
 			}
 
 		}
 
 		/// <summary>
-		/// Rebuilds the constraint map on each call. Add throws on a repeated constraint name; that
-		/// exception, like any other non-SQL error, is caught and ignored, leaving the map partly
-		/// filled.
+		/// Rebuilds the constraint map on each call. A foreign key of several columns gives one row
+		/// a column, each with the same constraint name, and keeps one entry. Non-SQL errors are
+		/// passed on to the caller.
 		/// </summary>
 		public void GetConstraints()
 		{
@@ -242,7 +243,7 @@ namespace DbCmp
 					string conName = !rdr.IsDBNull(0) ? rdr.GetString(0) : "";
 					string r_tbl = !rdr.IsDBNull(1) ? rdr.GetString(1) : "";
 
-					this.constraints.Add(conName, r_tbl); // ConstraintName, TableName
+					this.constraints[conName] = r_tbl; // ConstraintName, TableName
 
 				}
 
@@ -255,6 +256,7 @@ namespace DbCmp
 			}
 			catch (Exception e)
 			{
+				throw;
 			}
 		}
 
