@@ -44,7 +44,7 @@ namespace DbCmpTests
         }
 
         /// <summary>Pair a, with its key set, compared in a shown FormResult.</summary>
-        static FormResult Compared()
+        internal static FormResult Compared()
         {
             DbDsPair dsPair = Connected();
             DbTbl src = dsPair.source.GetTables()[0], mir = dsPair.mirror.GetTables()[0];
@@ -111,6 +111,17 @@ namespace DbCmpTests
             uc.CheckKeys(null, EventArgs.Empty);
 
             Assert.Equal(new[] { true, false, false }, uc.dbTblPairList.Select(p => p.keysChecked).ToArray());
+
+            // Ticked in the grid, a key marks the mirror column paired with the source column.
+            TestDb.Create("ui_key_src", "CREATE TABLE k (id int, name varchar(5))");
+            TestDb.Create("ui_key_mir", "CREATE TABLE k (name varchar(5), id int)");
+            uc = Suggested(new FormPairCmp(new DbDsPair { source = TestDb.Connect("ui_key_src"), mirror = TestDb.Connect("ui_key_mir") }));
+            DataGridView columns = Find<DataGridView>(uc, "dgvColumns");
+            columns.CurrentCell = columns.Rows[0].Cells[4];
+            columns.BeginEdit(false);
+            ((IDataGridViewEditingCell)columns.CurrentCell).EditingCellFormattedValue = true;
+            columns.EndEdit();
+            Assert.Equal(new[] { false, true }, uc.dbTblPairList[0].mirDbTbl.dbColList.Select(c => c.isKeyCmp).ToArray());
         }
 
         [Fact]
@@ -134,6 +145,37 @@ namespace DbCmpTests
             Assert.Contains("DELETE FROM [a]  WHERE  [id] = 4", script);
             Assert.Contains("DELETE FROM [a]  WHERE  [id] = 2", script);
             Assert.Contains("INSERT INTO [a] ([id],[name]) VALUES (2,N'two')", script);
+
+            // A temp folder with a dot in its path.
+            string temp = Path.Combine(TestDb.DataDir, "user.name");
+            Directory.CreateDirectory(temp);
+            string[] files = TestDb.Run("tempscript", "TMPDIR", temp);
+            Assert.All(files, f => Assert.StartsWith(temp + "/", f));
+            Assert.Contains("INSERT INTO [a] ([id],[name]) VALUES (1,N'one')", string.Concat(files.Select(File.ReadAllText)));
+
+            // A path that cannot be written is told, not taken as saved.
+            string message = null;
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Text == "Save a script(s)").ToList())
+                {
+                    if (open.Controls.OfType<ComboBox>().Any())
+                    {
+                        open.Controls.OfType<ComboBox>().ElementAt(1).Text = "/proc/self/x.sql";
+                        open.Controls.OfType<Button>().First(b => b.Text == "Save").PerformClick();
+                    }
+                    else
+                    {
+                        message = open.Text;
+                        open.Close();
+                    }
+                }
+            };
+            timer.Start();
+            Find<Button>(uc, "butSaveScript").PerformClick();
+            timer.Stop();
+            Assert.Equal("Save a script(s)", message);
         }
     }
 }

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using DbCmp;
+using MelraNia;
 using Mono.Data.Sqlite;
 
 namespace DbCmpTests
@@ -52,8 +55,32 @@ namespace DbCmpTests
             return ds;
         }
 
+        /// <summary>
+        /// Runs this program in a process of its own with the environment variable set, and
+        /// returns the lines that it writes.
+        /// </summary>
+        public static string[] Run(string arg, string variable, string value)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + new Uri(typeof(TestDb).Assembly.CodeBase).LocalPath + "\" " + arg);
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            info.EnvironmentVariables[variable] = value;
+            using (Process p = Process.Start(info))
+            {
+                string[] lines = p.StandardOutput.ReadToEnd().Trim().Split('\n');
+                p.WaitForExit();
+                return lines;
+            }
+        }
+
         public static int Main(string[] args)
         {
+            if (args.Length > 0 && args[0] == "tempscript")
+            {
+                List<string> files = ((UcCompare)FormsTests.Compared().Controls.Find("ucCompare", true)[0]).SaveTempScript();
+                Console.Write(files == null ? "null" : string.Join("\n", files));
+                return 0;
+            }
             if (args.Length > 0 && args[0] == "tamper")
             {
                 using (Microsoft.Win32.RegistryKey k = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"DbCmp14Trial\DbCmp14Trial", true))

@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -9,17 +8,9 @@ namespace DbCmpTests
         /// <summary>Runs the trial check in a process of its own whose home is a temporary folder.</summary>
         static string RunTrial(string home, string arg)
         {
-            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + new System.Uri(typeof(TestDb).Assembly.CodeBase).LocalPath + "\" " + arg);
-            info.UseShellExecute = false;
-            info.RedirectStandardOutput = true;
-            info.EnvironmentVariables["HOME"] = home;
-            using (Process p = Process.Start(info))
-            {
-                string[] lines = p.StandardOutput.ReadToEnd().Trim().Split('\n');
-                p.WaitForExit();
-                // The check prints the stored and expected codes before a refusal; the days come last.
-                return lines[lines.Length - 1];
-            }
+            string[] lines = TestDb.Run(arg, "HOME", home);
+            // The check prints the stored and expected codes before a refusal; the days come last.
+            return lines[lines.Length - 1];
         }
 
         [Fact]

@@ -557,6 +557,8 @@ namespace MelraNia
 				int j = 0;
 				
 				tempFilename = System.IO.Path.GetTempFileName();
+				// Only its name is used; the numbered files are written beside it.
+				System.IO.File.Delete(tempFilename);
 				
 				string n = this.Transform(tempFilename, j++);
 				
@@ -618,7 +620,7 @@ namespace MelraNia
 		
 		/// <summary>
 		/// Inserts the counter before the last extension. Example: "C:\Temp\tmpA1.tmp" with i = 2
-		/// gives "C:\Temp\tmpA12.tmp".
+		/// gives "C:\Temp\tmpA12.tmp"; other dots in the path are kept.
 		/// </summary>
 		private string Transform(string s, int i)
 		{
@@ -627,7 +629,7 @@ namespace MelraNia
 			if ( l.Length == 0 )
 				return s;
 			for ( int j = 0; j < l.Length-1; j++ )
-				result += l[j];
+				result += (j > 0 ? "." : "") + l[j];
 			result += i + ".";
 			result += l[l.Length-1];
 			return result;
@@ -678,9 +680,10 @@ namespace MelraNia
 				tw.Close();
 				fs.Close();
 			}
-			catch
+			catch ( Exception ex )
 			{
-				// Any I/O error ends the save without a message.
+				// Any I/O or script error ends the save with its message.
+				MessageBox.Show(ex.Message, "Save a script(s)", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return;
 			}
 			
@@ -850,8 +853,10 @@ namespace MelraNia
 					this.cmbTablesPairs.Enabled = false;
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				Cursor.Current = Cursors.Default;
+				MessageBox.Show(ex.Message, "Comparison problem", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}
 		}
 		

@@ -141,32 +141,41 @@ namespace MelraNia
         void GetDataSources()
         {
             this.Cursor = Cursors.WaitCursor;
-            DataTable dt = DbDs.GetDataSourcesNames();
-            cmbHostnames.Items.Clear();
-            foreach (DataRow dr in dt.Rows)
+            try
             {
-                string S = dr["ServerName"].ToString();
-                string I = dr["InstanceName"].ToString();
-                // An empty InstanceName lists the server name; otherwise only the instance name is
-                // listed.
-                if (I.Length == 0) 
-                { 
-                    cmbHostnames.Items.Add(S);
-                }
-                else
+                DataTable dt = DbDs.GetDataSourcesNames();
+                cmbHostnames.Items.Clear();
+                foreach (DataRow dr in dt.Rows)
                 {
-                    cmbHostnames.Items.Add(I);
+                    string S = dr["ServerName"].ToString();
+                    string I = dr["InstanceName"].ToString();
+                    // An empty InstanceName lists the server name; otherwise a named instance is
+                    // listed as server\instance.
+                    if (I.Length == 0) 
+                    { 
+                        cmbHostnames.Items.Add(S);
+                    }
+                    else
+                    {
+                        cmbHostnames.Items.Add(S + "\\" + I);
+                    }
                 }
+                if (cmbHostnames.Items.Count > 0)
+                    cmbHostnames.SelectedIndex = 0;
+				else
+					MessageBox.Show ("No data source found!", "Data sources",MessageBoxButtons.OK,  MessageBoxIcon.Asterisk);
             }
-            if (cmbHostnames.Items.Count > 0)
-                cmbHostnames.SelectedIndex = 0;
-			else
-				MessageBox.Show ("No data source found!", "Data sources",MessageBoxButtons.OK,  MessageBoxIcon.Asterisk);
-            
-            // Enabled even when no source was found.
-            cmbHostnames.Enabled = true;
-            buttonGetDb.Enabled = true;
-            this.Cursor = Cursors.Default;
+            catch (Exception ee)
+            {
+                MessageBox.Show (ee.Message, "Data sources", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            }
+            finally
+            {
+                // Enabled even when no source was found.
+                cmbHostnames.Enabled = true;
+                buttonGetDb.Enabled = true;
+                this.Cursor = Cursors.Default;
+            }
 
         }
         void SetLocal()
@@ -180,11 +189,12 @@ namespace MelraNia
             cmbHostnames.SelectedIndex = 0;
         }
         /// <summary>
-        /// Runs on every Checked change of the local button, including when it is cleared.
+        /// Runs on every Checked change of the local button; when it is cleared, the remote setup
+        /// is kept.
         /// </summary>
         void IsLocal(object sender, EventArgs e)
         {
-            SetLocal();
+            SetLocal(radioButtonLocal.Checked);
         }
 
         void SetLocal(bool b)

@@ -927,11 +927,11 @@ namespace MelraNia
                         {
                             if (dbTblPairList[i].mirDbTbl != null && dbTblPairList[i].mirDbTbl.tableName == currentMirTable && dbTblPairList[i].srcDbTbl.tableName == currentTable)
                             {
-                                // Setting a key marks the column pair and also the column at the
-                                // same row index in both the source and the mirror table.
+                                // Setting a key marks the column pair, the source column at the
+                                // same row index and the mirror column paired with it.
                                 dbTblPairList[i].dbColPairList[e.RowIndex].isKey = ckey;
                                 dbTblPairList[i].srcDbTbl.dbColList[e.RowIndex].isKeyCmp = ckey;
-                                dbTblPairList[i].mirDbTbl.dbColList[e.RowIndex].isKeyCmp = ckey;
+                                dbTblPairList[i].dbColPairList[e.RowIndex].mir_column.isKeyCmp = ckey;
                                 break;
                             }
                         }
@@ -978,6 +978,9 @@ namespace MelraNia
             {
                 int idx = dgvTables.CurrentRow.Index;
                 DisplayTables();
+                // The rebuilt grid selects its first row; the edited row is selected again.
+                if (idx < dgvTables.Rows.Count)
+                    dgvTables.CurrentCell = dgvTables.Rows[idx].Cells[1];
                 DisplayColumns();
                 // The flag is cleared before Refresh. Refresh repaints at once, and the nested
                 // Paint must not rebuild the grids again.
