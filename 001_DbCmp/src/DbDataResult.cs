@@ -335,6 +335,7 @@ namespace DbCmp
                     StringBuilder whereStmt = new StringBuilder();
 
                     commitCounter = 0;
+                    List<DbColPair> keyPairs = dbColPairList.FindAll(p => p.isKey);
                     foreach (DataRow row in this.additionalTable.Rows)
                     {
                         deleteScript.Add(deleteStmt);
@@ -345,14 +346,14 @@ namespace DbCmp
                         // WHERE clause is empty, and the statement becomes an unconditional DELETE.
                         for (var i = 0; i < this.keyCount; i++)
                         {
-                            DataColumn col = this.additionalTable.Columns[dbColPairList.FindAll(p => p.isKey)[i].mir_column.colName];
+                            DataColumn col = this.additionalTable.Columns[keyPairs[i].mir_column.colName];
                             object value = row[col];
 
                             whereStmt.AppendFormat(" [{0}] = ", col.ColumnName);
 
                             string s = "";
-                            // WHERE values are typed from the mirror column of the same name.
-                            DbCol dbCol = mirDbTbl.dbColList.Find(c => c.colName == col.ColumnName);
+                            // WHERE values are typed from the key pair's mirror column.
+                            DbCol dbCol = keyPairs[i].mir_column;
                             switch (DbUtil.GetDbColType(dbCol))
                             {
                                 case NUMBER_TYPE:
