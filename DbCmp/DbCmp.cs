@@ -57,8 +57,9 @@ namespace DbCmp
 		private DbUtil() {}
 
 		/// <summary>
-		/// Columns with a collation, and uniqueidentifier, return 0; otherwise bit is 5, image or
-		/// varbinary 4, smalldatetime, datetime, datetime2 or date -1, and any other type 1.
+		/// Columns with a collation, and uniqueidentifier, are STRING_TYPE; otherwise bit is
+		/// BOOLEAN_TYPE, image or varbinary BINARY_TYPE, smalldatetime, datetime, datetime2 or date
+		/// DATETIME_TYPE, and any other type NUMBER_TYPE (the constants of DbDataResult).
 		/// </summary>
 		public static int GetDbColType (DbCol column)
 		{
@@ -66,23 +67,23 @@ namespace DbCmp
 			{
 				if (column.typeName .ToLower() == "bit")
 				{
-					return 5;
+					return DbDataResult.BOOLEAN_TYPE;
 				}
 				else if (column.typeName .ToLower() == "image"
 					  || column.typeName .ToLower() == "varbinary")
 				{
-					return 4;
+					return DbDataResult.BINARY_TYPE;
 				}
 				else if (column.typeName .ToLower() == "smalldatetime"
 					  || column.typeName .ToLower() == "datetime"
 					  || column.typeName .ToLower() == "datetime2"
 					  || column.typeName .ToLower() == "date")
 				{
-					return -1;
+					return DbDataResult.DATETIME_TYPE;
 				}
-				return 1;
+				return DbDataResult.NUMBER_TYPE;
 			}
-			return 0;
+			return DbDataResult.STRING_TYPE;
 		}
 	}
 

@@ -413,20 +413,20 @@ namespace DbCmp
 		/// Collects the values of entries in the second dictionary whose key is absent from the
 		/// first. Argument order decides which direction is reported.
 		/// </summary>
-		private static ArrayList GetDifferentKeysList(Dictionary<string, ArrayList> sourceKeysDict, Dictionary<string, ArrayList> mirrorKeysDict)
+		private static ArrayList GetDifferentKeysList(Dictionary<string, ArrayList> firstKeysDict, Dictionary<string, ArrayList> secondKeysDict)
 		{
 
-			ArrayList diffDictionary = new ArrayList();
+			ArrayList diffList = new ArrayList();
 
-			foreach (KeyValuePair<string, ArrayList> kvp1 in mirrorKeysDict)
+			foreach (KeyValuePair<string, ArrayList> kvp1 in secondKeysDict)
 			{
-				if (!sourceKeysDict.ContainsKey(kvp1.Key))
+				if (!firstKeysDict.ContainsKey(kvp1.Key))
 				{
-					diffDictionary.Add(kvp1.Value);
+					diffList.Add(kvp1.Value);
 				}
 			}
 
-			return diffDictionary;
+			return diffList;
 
 		}
 	}

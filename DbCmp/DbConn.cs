@@ -52,7 +52,7 @@ namespace DbCmp
 					this.connection.Dispose();
 				}
 			}
-			catch (SqlException e)
+			catch (SqlException)
 			{
 				throw new Exception("ERROR # DbConn");
 			}

@@ -12,11 +12,11 @@ namespace DbCmp
     /// </summary>
     public class DbDataResult : DbTblResult
     {
-        private const int DATETIME_TYPE = -1;
-        private const int STRING_TYPE = 0;
-        private const int NUMBER_TYPE = 1;
-        private const int BINARY_TYPE = 4;
-        private const int BOOLEAN_TYPE = 5;
+        internal const int DATETIME_TYPE = -1;
+        internal const int STRING_TYPE = 0;
+        internal const int NUMBER_TYPE = 1;
+        internal const int BINARY_TYPE = 4;
+        internal const int BOOLEAN_TYPE = 5;
 
         public DbTbl srcDbTbl;
         public DbTbl mirDbTbl;
@@ -163,13 +163,13 @@ namespace DbCmp
                             object value = row[col];
 
                             // get column information
-                            DbCol dBcol = this.srcDbTbl.dbColList[pos];
+                            DbCol dbCol = this.srcDbTbl.dbColList[pos];
 
                             // Each value is emitted as a T-SQL literal according to the column
                             // kind returned by DbUtil.GetDbColType. If the kind is none of the
                             // five handled here, nothing is added for that column.
                             string s = "";
-                            switch (DbUtil.GetDbColType(dBcol))
+                            switch (DbUtil.GetDbColType(dbCol))
                             {
                                 case NUMBER_TYPE:
                                     // A DataRow holds DBNull rather than null for missing values.
@@ -181,7 +181,6 @@ namespace DbCmp
                                     }
                                     else
                                     {
-                                        s = "";
                                         s = Convert.ToString(value);
                                         // A decimal comma in the current culture is turned into
                                         // the point that T-SQL expects. For example, "12,5"
@@ -194,12 +193,11 @@ namespace DbCmp
                                         }
                                         else
                                         {
-                                            insertScript.Add(s + "");
+                                            insertScript.Add(s);
                                         }
                                     }
                                     break;
                                 case STRING_TYPE:
-                                    s = "";
                                     s = Convert.ToString(value);
                                     if (s != null && s.Length > 0)
                                     {
@@ -219,7 +217,6 @@ namespace DbCmp
                                     }
                                     else
                                     {
-                                        s = "";
                                         s = string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-ddTHH:mm:ss.fff}", value);
                                         if (s.Length == 0)
                                         {
@@ -244,7 +241,6 @@ namespace DbCmp
                                     }
                                     else
                                     {
-                                        s = "";
                                         // BitConverter gives "0A-FF"; once the dashes are removed
                                         // it becomes the hex literal 0x0AFF. An empty array is
                                         // written as null, not as 0x.
@@ -254,7 +250,6 @@ namespace DbCmp
                                     }
                                     break;
                                 case BOOLEAN_TYPE:
-                                    s = "";
                                     s = Convert.ToString(value);
                                     // A database null is written as null; any other value is
                                     // round-tripped through its string form. Convert.ToBoolean
@@ -266,11 +261,11 @@ namespace DbCmp
                                     }
                                     else if (Convert.ToBoolean(s))
                                     {
-                                        insertScript.Add(1 + "");
+                                        insertScript.Add("1");
                                     }
                                     else
                                     {
-                                        insertScript.Add(0 + "");
+                                        insertScript.Add("0");
                                     }
                                     break;
                             }
@@ -363,7 +358,6 @@ namespace DbCmp
                                     }
                                     else
                                     {
-                                        s = "";
                                         s = Convert.ToString(value);
                                         s = s.Replace(",", ".");
                                         if (s.Length == 0)
@@ -372,12 +366,11 @@ namespace DbCmp
                                         }
                                         else
                                         {
-                                            whereStmt.Append(s + "");
+                                            whereStmt.Append(s);
                                         }
                                     }
                                     break;
                                 case STRING_TYPE:
-                                    s = "";
                                     s = Convert.ToString(value);
                                     if (s != null && s.Length > 0)
                                     {
@@ -392,7 +385,6 @@ namespace DbCmp
                                     }
                                     else
                                     {
-                                        s = "";
                                         s = string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-ddTHH:mm:ss.fff}", value);
                                         if (s.Length == 0)
                                         {
@@ -412,14 +404,12 @@ namespace DbCmp
                                     }
                                     else
                                     {
-                                        s = "";
                                         s = BitConverter.ToString(byteArray, 0);
                                         s = s.Replace("-", "");
                                         whereStmt.Append("\n0x" + s + "\n");
                                     }
                                     break;
                                 case BOOLEAN_TYPE:
-                                    s = "";
                                     s = Convert.ToString(value);
                                     if (value is DBNull)
                                     {
@@ -427,11 +417,11 @@ namespace DbCmp
                                     }
                                     else if (Convert.ToBoolean(s))
                                     {
-                                        whereStmt.Append(1 + "");
+                                        whereStmt.Append("1");
                                     }
                                     else
                                     {
-                                        whereStmt.Append(0 + "");
+                                        whereStmt.Append("0");
                                     }
                                     break;
                             }
@@ -462,7 +452,7 @@ namespace DbCmp
             {
                 string deleteStmt = string.Format("DELETE FROM [{0}] ", mirDbTbl.tableName);
                 StringBuilder updateStmt;
-                StringBuilder whereStmt = new StringBuilder();;
+                StringBuilder whereStmt = new StringBuilder();
                 // Changed rows are applied as a delete followed by an insert, not as an UPDATE.
                 // comparableTableList[1] supplies the keys to delete, and comparableTableList[0]
                 // supplies the full rows to insert again.
@@ -505,7 +495,6 @@ namespace DbCmp
                                                 }
                                                 else
                                                 {
-                                                    s = "";
                                                     s = Convert.ToString(value);
                                                     s = s.Replace(",", ".");
                                                     if (s.Length == 0)
@@ -514,12 +503,11 @@ namespace DbCmp
                                                     }
                                                     else
                                                     {
-                                                        whereStmt.Append(s + "");
+                                                        whereStmt.Append(s);
                                                     }
                                                 }
                                                 break;
                                             case STRING_TYPE:
-                                                s = "";
                                                 s = Convert.ToString(value);
                                                 if (s != null && s.Length > 0)
                                                 {
@@ -534,7 +522,6 @@ namespace DbCmp
                                                 }
                                                 else
                                                 {
-                                                    s = "";
                                                     s = string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-ddTHH:mm:ss.fff}", value);
                                                     if (s.Length == 0)
                                                     {
@@ -554,14 +541,12 @@ namespace DbCmp
                                                 }
                                                 else
                                                 {
-                                                    s = "";
                                                     s = BitConverter.ToString(byteArray, 0);
                                                     s = s.Replace("-", "");
                                                     whereStmt.Append("\n0x" + s + "\n");
                                                 }
                                                 break;
                                             case BOOLEAN_TYPE:
-                                                s = "";
                                                 s = Convert.ToString(value);
                                                 if (value is DBNull)
                                                 {
@@ -569,11 +554,11 @@ namespace DbCmp
                                                 }
                                                 else if (Convert.ToBoolean(s))
                                                 {
-                                                    whereStmt.Append(1 + "");
+                                                    whereStmt.Append("1");
                                                 }
                                                 else
                                                 {
-                                                    whereStmt.Append(0 + "");
+                                                    whereStmt.Append("0");
                                                 }
                                                 break;
                                         }
@@ -652,10 +637,10 @@ namespace DbCmp
                                     object value = row[col];
 
                                     // get column information
-                                    DbCol dBcol = this.srcDbTbl.dbColList[pos];
+                                    DbCol dbCol = this.srcDbTbl.dbColList[pos];
 
                                     string s = "";
-                                    switch (DbUtil.GetDbColType(dBcol))
+                                    switch (DbUtil.GetDbColType(dbCol))
                                     {
                                         case NUMBER_TYPE:
                                             if (value == null)
@@ -664,7 +649,6 @@ namespace DbCmp
                                             }
                                             else
                                             {
-                                                s = "";
                                                 s = Convert.ToString(value);
                                                 s = s.Replace(",", ".");
                                                 if (s.Length == 0)
@@ -673,12 +657,11 @@ namespace DbCmp
                                                 }
                                                 else
                                                 {
-                                                    updateInsertScript.Add(s + "");
+                                                    updateInsertScript.Add(s);
                                                 }
                                             }
                                             break;
                                         case STRING_TYPE:
-                                            s = "";
                                             s = Convert.ToString(value);
                                             if (s != null && s.Length > 0)
                                             {
@@ -693,7 +676,6 @@ namespace DbCmp
                                             }
                                             else
                                             {
-                                                s = "";
                                                 s = string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-ddTHH:mm:ss.fff}", value);
                                                 if (s.Length == 0)
                                                 {
@@ -713,14 +695,12 @@ namespace DbCmp
                                             }
                                             else
                                             {
-                                                s = "";
                                                 s = BitConverter.ToString(byteArray, 0);
                                                 s = s.Replace("-", "");
                                                 updateInsertScript.Add("\n0x" + s + "\n");
                                             }
                                             break;
                                         case BOOLEAN_TYPE:
-                                            s = "";
                                             s = Convert.ToString(value);
                                             if (value is DBNull)
                                             {
@@ -728,11 +708,11 @@ namespace DbCmp
                                             }
                                             else if (Convert.ToBoolean(s))
                                             {
-                                                updateInsertScript.Add(1 + "");
+                                                updateInsertScript.Add("1");
                                             }
                                             else
                                             {
-                                                updateInsertScript.Add(0 + "");
+                                                updateInsertScript.Add("0");
                                             }
                                             break;
                                     }

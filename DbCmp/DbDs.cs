@@ -33,7 +33,7 @@ namespace DbCmp
 			{
 				return SqlDataSourceEnumerator.Instance.GetDataSources();
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
 				throw new Exception("ERROR # DbDs");
 			}
@@ -92,7 +92,7 @@ namespace DbCmp
 
 			if (dbConn.connection == null)
 			{
-				dbConn.connection = new SqlConnection(dbConn.GetConnString()); ;
+				dbConn.connection = new SqlConnection(dbConn.GetConnString());
 			}
 
 			// The database name goes into a bracketed identifier, so a "]" in it is doubled. The

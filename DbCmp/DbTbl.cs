@@ -82,7 +82,7 @@ namespace DbCmp
 
 					dbCol.precision = !rdr.IsDBNull(2) ? Convert.ToInt32(rdr.GetValue(2)) : 0;
 					dbCol.scale = !rdr.IsDBNull(3) ? Convert.ToInt32(rdr.GetValue(3)) : 0;
-					dbCol.isNullable = !rdr.IsDBNull(4) ? ((rdr.GetValue(4) + "").ToLower() == "yes" ? true : false) : false;
+					dbCol.isNullable = !rdr.IsDBNull(4) ? (rdr.GetValue(4) + "").ToLower() == "yes" : false;
 					dbCol.typeName = !rdr.IsDBNull(5) ? rdr.GetString(5) : "";
 					dbCol.collation = !rdr.IsDBNull(6) ? rdr.GetString(6) : "";
 
@@ -92,7 +92,7 @@ namespace DbCmp
 				rdr.Close();
 
 			}
-			catch (SqlException e)
+			catch (SqlException)
 			{
 				throw new Exception("ERROR # DbTbl");
 			}
@@ -185,13 +185,9 @@ namespace DbCmp
 				rdr.Close();
 
 			}
-			catch (SqlException e)
+			catch (SqlException)
 			{
 				throw new Exception("ERROR # DbTbl");
-			}
-			catch (Exception e)
-			{
-				throw;
 			}
 
 		}
@@ -250,13 +246,9 @@ namespace DbCmp
 				rdr.Close();
 
 			}
-			catch (SqlException e)
+			catch (SqlException)
 			{
 				throw new Exception("ERROR # DbTbl");
-			}
-			catch (Exception e)
-			{
-				throw;
 			}
 		}
 
@@ -265,7 +257,7 @@ namespace DbCmp
 		/// or indexing dbColList[c] throws. At least one key column is needed, or the trim removes
 		/// the final space of " ORDER BY ".
 		/// </summary>
-		public string GetSelectQuery(string isNot, List<DbColPair> columnPairs)
+		public string GetSelectQuery(string whereClause, List<DbColPair> columnPairs)
 		{
 			string query = "SELECT ";
 
@@ -281,9 +273,9 @@ namespace DbCmp
 			dbCol = dbColList[c];
 			query += string.Format("[{0}] FROM [{1}] ", dbCol.colName, this.tableName);
 
-			if (isNot != null && isNot.Length > 0)
+			if (whereClause != null && whereClause.Length > 0)
 			{
-				query += isNot;
+				query += whereClause;
 			}
 
 			query += " ORDER BY ";
@@ -302,7 +294,7 @@ namespace DbCmp
 		/// Same as GetSelectQuery, but it uses the source side of each column pair so that both
 		/// sides select columns in the same order.
 		/// </summary>
-		public string GetSelectQuerySrc(string isNot, List<DbColPair> columnPairs)
+		public string GetSelectQuerySrc(string whereClause, List<DbColPair> columnPairs)
 		{
 
 			string query = "SELECT ";
@@ -319,9 +311,9 @@ namespace DbCmp
 			dbCol = columnPairs[c].src_column;
 			query += string.Format("[{0}] FROM [{1}] ", dbCol.colName, this.tableName);
 
-			if (isNot != null && isNot.Length > 0)
+			if (whereClause != null && whereClause.Length > 0)
 			{
-				query += isNot;
+				query += whereClause;
 			}
 
 			query += " ORDER BY ";
@@ -342,7 +334,7 @@ namespace DbCmp
 		/// <summary>
 		/// Mirror-side twin of GetSelectQuerySrc; keep the two in step.
 		/// </summary>
-		public string GetSelectQueryMir(string isNot, List<DbColPair> columnPairs)
+		public string GetSelectQueryMir(string whereClause, List<DbColPair> columnPairs)
 		{
 			string query = "SELECT ";
 
@@ -358,9 +350,9 @@ namespace DbCmp
 			dbCol = columnPairs[c].mir_column;
 			query += string.Format("[{0}] FROM [{1}] ", dbCol.colName, this.tableName);
 
-			if (isNot != null && isNot.Length > 0)
+			if (whereClause != null && whereClause.Length > 0)
 			{
-				query += isNot;
+				query += whereClause;
 			}
 
 			query += " ORDER BY ";
