@@ -36,15 +36,15 @@ namespace MelraNia
             this.mir_tables = mir_tables;
             this.isCompared = isCompared;
         }
-        public static string tmp = "";
+        public static string seekWord = "";
         /// <summary>
         /// Matching is case-insensitive via ToLower, and an empty mirror name never matches. The
-        /// name compared against comes from the shared static tmp, so a Suggest call must set tmp
-        /// right before FindAll and calls must not overlap.
+        /// name compared against comes from the shared static seekWord, so a Suggest call must set
+        /// seekWord right before FindAll and calls must not overlap.
         /// </summary>
         static bool Matched(string s)
         {
-            return s.ToLower().Length > 0 && s.ToLower() == tmp.ToLower();
+            return s.ToLower().Length > 0 && s.ToLower() == seekWord.ToLower();
         }
         /// <summary>
         /// Returns the first case-insensitive match, or "" with isCompared cleared when none
@@ -52,7 +52,7 @@ namespace MelraNia
         /// </summary>
         public string Suggest()
         {
-            tmp = src_table;
+            seekWord = src_table;
             var find = mir_tables.FindAll(Matched);
             if (find == null || find.Count == 0)
             {
@@ -69,7 +69,7 @@ namespace MelraNia
         /// </summary>
         public string Suggest(bool v)
         {
-            tmp = src_table;
+            seekWord = src_table;
             var find = mir_tables.FindAll(Matched);
             if (find == null || find.Count == 0)
             {
@@ -87,13 +87,13 @@ namespace MelraNia
         public List<MelraNiaRow> rows = new List<MelraNiaRow>();
         public int suggestedRows;
 
-        public MelraNiaTable(List<string> scr_tables_names, List<string> mir_tables_names)
+        public MelraNiaTable(List<string> src_tables_names, List<string> mir_tables_names)
         {
-            int count = scr_tables_names.Count;
+            int count = src_tables_names.Count;
             for (int i = 0; i < count; i++)
             {
-                // Every row shares the same mirror_tables_names list instance.
-                rows.Add(new MelraNiaRow(scr_tables_names[i], mir_tables_names, false));
+                // Every row shares the same mir_tables_names list instance.
+                rows.Add(new MelraNiaRow(src_tables_names[i], mir_tables_names, false));
             }
         }
         /// <summary>

@@ -16,7 +16,7 @@ namespace MelraNia
 	{
 		#region designer code
 		private System.ComponentModel.IContainer components;
-		private System.Windows.Forms.GroupBox gbResutlPairs;
+		private System.Windows.Forms.GroupBox gbResultPairs;
 		
 		private System.Windows.Forms.ComboBox cmbTablesPairs;
 		private System.Windows.Forms.GroupBox groupBox2;
@@ -56,7 +56,7 @@ namespace MelraNia
 		
 		private void InitializeComponent()
 		{
-			this.gbResutlPairs = new System.Windows.Forms.GroupBox();
+			this.gbResultPairs = new System.Windows.Forms.GroupBox();
 			this.cmbTablesPairs = new System.Windows.Forms.ComboBox();
 			this.groupBox2 = new System.Windows.Forms.GroupBox();
 			this.butSaveScript = new System.Windows.Forms.Button();
@@ -80,7 +80,7 @@ namespace MelraNia
 			this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
 			this.gbBeforeCompare = new System.Windows.Forms.GroupBox();
 			this.txtBeforeCompare = new System.Windows.Forms.TextBox();
-			this.gbResutlPairs.SuspendLayout();
+			this.gbResultPairs.SuspendLayout();
 			this.groupBox2.SuspendLayout();
 			this.gbResultTabs.SuspendLayout();
 			this.tabResults.SuspendLayout();
@@ -104,15 +104,15 @@ namespace MelraNia
 			this.gbBeforeCompare.SuspendLayout();
 			this.SuspendLayout();
 			// 
-			// gbResutlPairs
+			// gbResultPairs
 			// 
-			this.gbResutlPairs.Controls.Add(this.cmbTablesPairs);
-			this.gbResutlPairs.Location = new System.Drawing.Point(88, 19);
-			this.gbResutlPairs.Name = "gbResutlPairs";
-			this.gbResutlPairs.Size = new System.Drawing.Size(232, 48);
-			this.gbResutlPairs.TabIndex = 0;
-			this.gbResutlPairs.TabStop = false;
-			this.gbResutlPairs.Text = "Compared pairs";
+			this.gbResultPairs.Controls.Add(this.cmbTablesPairs);
+			this.gbResultPairs.Location = new System.Drawing.Point(88, 19);
+			this.gbResultPairs.Name = "gbResultPairs";
+			this.gbResultPairs.Size = new System.Drawing.Size(232, 48);
+			this.gbResultPairs.TabIndex = 0;
+			this.gbResultPairs.TabStop = false;
+			this.gbResultPairs.Text = "Compared pairs";
 			// 
 			// cmbTablesPairs
 			// 
@@ -396,10 +396,10 @@ namespace MelraNia
 			this.Controls.Add(this.gbBeforeCompare);
 			this.Controls.Add(this.gbResultTabs);
 			this.Controls.Add(this.groupBox2);
-			this.Controls.Add(this.gbResutlPairs);
+			this.Controls.Add(this.gbResultPairs);
 			this.Name = "UcCompare";
 			this.Size = new System.Drawing.Size(668, 359);
-			this.gbResutlPairs.ResumeLayout(false);
+			this.gbResultPairs.ResumeLayout(false);
 			this.groupBox2.ResumeLayout(false);
 			this.gbResultTabs.ResumeLayout(false);
 			this.tabResults.ResumeLayout(false);
@@ -433,9 +433,9 @@ namespace MelraNia
 		public List<DbCmp.DbDataResult> dbDataResultList = new List<DbCmp.DbDataResult>();
 		public DbCmp.DbDsPair dbDsPair;
 		
-		public FormResult __parent;
+		public FormResult parentForm;
 		
-		public UcCompare(FormResult __parent)
+		public UcCompare(FormResult parent)
 		{
 			InitializeComponent();
 			
@@ -444,7 +444,7 @@ namespace MelraNia
 			this.dgvSource.SelectionChanged += new EventHandler(dgvSource_SelectionChanged);
 			this.dgvMirror.SelectionChanged += new EventHandler(dgvMirror_SelectionChanged);
 			this.butSaveScript.Click +=  new EventHandler(this.SaveScript);
-			this.__parent = __parent;
+			this.parentForm = parent;
 		}
 		
 		/// <summary>
@@ -452,13 +452,13 @@ namespace MelraNia
 		/// one grid raises SelectionChanged on the other. A handler clears it before calling
 		/// Select, and Select sets it back once both grids are updated.
 		/// </summary>
-		public bool flag = true;
+		public bool syncSelection = true;
 		
 		void dgvMirror_SelectionChanged(object sender, EventArgs e)
 		{
-			if ( flag && dgvMirror.CurrentRow!=null && dgvSource.CurrentRow!=null )
+			if ( syncSelection && dgvMirror.CurrentRow!=null && dgvSource.CurrentRow!=null )
 			{
-				flag = false;
+				syncSelection = false;
 				int i = dgvMirror.CurrentRow.Index;
 				Select(i);
 			}
@@ -468,7 +468,7 @@ namespace MelraNia
 		{
 			this.butSaveScript.Visible = false;
 			
-			this.gbResutlPairs.Visible = true;
+			this.gbResultPairs.Visible = true;
 			this.gbResultTabs.Visible = true;
 			
 			this.gbBeforeCompare.Dock = DockStyle.Fill;
@@ -494,8 +494,8 @@ namespace MelraNia
 			butSaveScript.Visible = true;
 			butSaveScript.Dock = DockStyle.Fill;
 			
-			this.gbResutlPairs.Dock = DockStyle.Top;
-			this.gbResutlPairs.Visible = true;
+			this.gbResultPairs.Dock = DockStyle.Top;
+			this.gbResultPairs.Visible = true;
 			this.gbResultTabs.Dock = DockStyle.Fill;
 			this.gbResultTabs.Visible = true;
 			
@@ -503,7 +503,7 @@ namespace MelraNia
 			// differing rows, and the parent receives the same result.
 			bool b = AnyScript();
 			this.groupBox2.Visible = b;
-			__parent.SetSynchronized(b);
+			parentForm.SetSynchronized(b);
 		}
 		
 		/// <summary>
@@ -582,9 +582,7 @@ namespace MelraNia
 							if ( s.ToUpper() == "COMMIT TRANSACTION" )
 								i++;
 							
-							string ss = "" + s + "";
-							
-							tw.Write(ss);
+							tw.Write(s);
 							
 							if ( i>=max )
 							{
@@ -640,8 +638,6 @@ namespace MelraNia
 			if ( dbDataResultList==null || dbDataResultList.Count==0 )
 				return;
 			
-			List<string> result = new List<string>();
-			
 			string filepath = SelectTextFile();
 			
 			if ( filepath==null )
@@ -657,8 +653,6 @@ namespace MelraNia
 			               System.IO.FileAccess.Write,
 			               System.IO.FileShare.ReadWrite);
 				
-				result.Add(filepath);
-				
 				System.IO.TextWriter tw = new System.IO.StreamWriter(fs, System.Text.Encoding.Unicode);
 				
 				foreach ( DbCmp.DbDataResult dbDataResult in dbDataResultList  )
@@ -671,9 +665,7 @@ namespace MelraNia
 					foreach ( List<string> li in l )
 						foreach ( string s in li )
 						{
-							string ss = "" + s + "";
-							
-							tw.Write(ss);
+							tw.Write(s);
 						}
 				}
 				tw.Flush();
@@ -718,14 +710,14 @@ namespace MelraNia
 		{
 			dgvSource.Rows[index].Selected = true;
 			dgvMirror.Rows[index].Selected = true;
-			flag = true;
+			syncSelection = true;
 		}
 		
 		void dgvSource_SelectionChanged(object sender, EventArgs e)
 		{
-			if ( flag && dgvMirror.CurrentRow!=null && dgvSource.CurrentRow!=null )
+			if ( syncSelection && dgvMirror.CurrentRow!=null && dgvSource.CurrentRow!=null )
 			{
-				flag = false;
+				syncSelection = false;
 				int i = dgvSource.CurrentRow.Index;
 				Select(i);
 			}
@@ -756,7 +748,7 @@ namespace MelraNia
 		{
 			for ( int i = 0; i < dgvSource.Rows.Count; i++ )
 			{
-				DataGridViewRow dr = (DataGridViewRow)dgvSource.Rows[i];
+				DataGridViewRow dr = dgvSource.Rows[i];
 				
 				// The status column must be last. Rows with a nonzero status are painted green.
 				if ( dgvSource.Columns[dr.Cells.Count-1].Name.Equals("DbCmp Status") ) 
@@ -876,8 +868,6 @@ namespace MelraNia
 			if ( i < 0 )
 				return;
 			
-			DateTime d1 = DateTime.Now;
-	
 			DbCmp.DbDataResult drToDisplay = null;
 			if ( dbDataResultList!=null && dbDataResultList.Count>0 )
 				drToDisplay = dbDataResultList[i];
@@ -888,8 +878,7 @@ namespace MelraNia
 				
 				txtResume.AppendText(" Comparison of : " + drToDisplay.srcDbTbl.tableName + " and " + drToDisplay.mirDbTbl.tableName + " tables. " + Environment.NewLine);
 				
-				// The cast requires every result to be a DbTblResult.
-				this.txtResume.AppendText(" Comparison result: " + ((DbCmp.DbTblResult)drToDisplay).dbTblStatus + Environment.NewLine);
+				this.txtResume.AppendText(" Comparison result: " + drToDisplay.dbTblStatus + Environment.NewLine);
 				this.txtResume.AppendText(" Additional(s): " + drToDisplay.additionalTable.Rows.Count + Environment.NewLine);
 				this.txtResume.AppendText(" Missing(s): " + drToDisplay.missingTable.Rows.Count + Environment.NewLine);
 				this.txtResume.AppendText(" Compared: " + drToDisplay.comparableTableList[0].Rows.Count + Environment.NewLine);
@@ -897,8 +886,6 @@ namespace MelraNia
 				// assigned before any pair is selected.
 				this.txtResume.AppendText(string.Format(" Diff:{0}; Sames: {1}; Miss: {2}; Addi: {3}; Not supp: {4} ",
 					dbDsPair.diff, dbDsPair.same, dbDsPair.missRows, dbDsPair.addiRows, dbDsPair.not_supp) + Environment.NewLine);
-	
-				i = 0;
 	
 				dgvAdditional.DataSource = drToDisplay.additionalTable;
 				dgvMissing.DataSource = drToDisplay.missingTable;
@@ -959,16 +946,6 @@ namespace MelraNia
 		
 		void dgvSource_Scroll(object sender, ScrollEventArgs e)
 		{
-	        // Contains the new scroll position of the DataGridView Control
-	        StringBuilder builderNewDataGridViewScrollPosition = new StringBuilder();
-	        builderNewDataGridViewScrollPosition.AppendFormat("{0} = {1}", "ScrollOrientation", e.ScrollOrientation);
-	        builderNewDataGridViewScrollPosition.AppendLine();
-	        builderNewDataGridViewScrollPosition.AppendFormat("{0} = {1}", "Type", e.Type);
-	        builderNewDataGridViewScrollPosition.AppendLine();
-	        builderNewDataGridViewScrollPosition.AppendFormat("{0} = {1}", "NewValue", e.NewValue);
-	        builderNewDataGridViewScrollPosition.AppendLine();
-	        builderNewDataGridViewScrollPosition.AppendFormat("{0} = {1}", "OldValue", e.OldValue);
-	        builderNewDataGridViewScrollPosition.AppendLine();
 	        // Keeps the mirror grid showing the same rows as the source. An index past the
 	        // mirror's rows throws, so both grids need the same row count.
 	        dgvMirror.FirstDisplayedScrollingRowIndex = dgvSource.FirstDisplayedScrollingRowIndex;

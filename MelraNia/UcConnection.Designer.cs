@@ -16,8 +16,8 @@ namespace MelraNia
         private void InitializeComponent()
         {
             this.gbTitle = new System.Windows.Forms.GroupBox();
-            this.gdLocalRemote = new System.Windows.Forms.GroupBox();
-            this.radioButtonDifferent = new System.Windows.Forms.RadioButton();
+            this.gbLocalRemote = new System.Windows.Forms.GroupBox();
+            this.radioButtonRemote = new System.Windows.Forms.RadioButton();
             this.radioButtonLocal = new System.Windows.Forms.RadioButton();
             this.gbHostDb = new System.Windows.Forms.GroupBox();
             this.buttonGetDb = new System.Windows.Forms.Button();
@@ -34,7 +34,7 @@ namespace MelraNia
             this.radioButtonSql = new System.Windows.Forms.RadioButton();
             this.radioButtonWindows = new System.Windows.Forms.RadioButton();
             this.gbTitle.SuspendLayout();
-            this.gdLocalRemote.SuspendLayout();
+            this.gbLocalRemote.SuspendLayout();
             this.gbHostDb.SuspendLayout();
             this.gbAuthentication.SuspendLayout();
             this.SuspendLayout();
@@ -42,7 +42,7 @@ namespace MelraNia
             // gbTitle
             // 
             this.gbTitle.BackColor = System.Drawing.SystemColors.Control;
-            this.gbTitle.Controls.Add(this.gdLocalRemote);
+            this.gbTitle.Controls.Add(this.gbLocalRemote);
             this.gbTitle.Controls.Add(this.gbHostDb);
             this.gbTitle.Controls.Add(this.gbAuthentication);
             this.gbTitle.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -53,27 +53,27 @@ namespace MelraNia
             this.gbTitle.TabStop = false;
             this.gbTitle.Text = "Title";
             // 
-            // gdLocalRemote
+            // gbLocalRemote
             // 
-            this.gdLocalRemote.Controls.Add(this.radioButtonDifferent);
-            this.gdLocalRemote.Controls.Add(this.radioButtonLocal);
-            this.gdLocalRemote.Location = new System.Drawing.Point(6, 18);
-            this.gdLocalRemote.Name = "gdLocalRemote";
-            this.gdLocalRemote.Size = new System.Drawing.Size(282, 49);
-            this.gdLocalRemote.TabIndex = 16;
-            this.gdLocalRemote.TabStop = false;
-            this.gdLocalRemote.Text = "Types";
+            this.gbLocalRemote.Controls.Add(this.radioButtonRemote);
+            this.gbLocalRemote.Controls.Add(this.radioButtonLocal);
+            this.gbLocalRemote.Location = new System.Drawing.Point(6, 18);
+            this.gbLocalRemote.Name = "gbLocalRemote";
+            this.gbLocalRemote.Size = new System.Drawing.Size(282, 49);
+            this.gbLocalRemote.TabIndex = 16;
+            this.gbLocalRemote.TabStop = false;
+            this.gbLocalRemote.Text = "Types";
             // 
-            // radioButtonDifferent
+            // radioButtonRemote
             // 
-            this.radioButtonDifferent.AutoSize = true;
-            this.radioButtonDifferent.Location = new System.Drawing.Point(140, 19);
-            this.radioButtonDifferent.Name = "radioButtonDifferent";
-            this.radioButtonDifferent.Size = new System.Drawing.Size(118, 17);
-            this.radioButtonDifferent.TabIndex = 1;
-            this.radioButtonDifferent.Text = "Remote connection";
-            this.radioButtonDifferent.UseVisualStyleBackColor = true;
-            this.radioButtonDifferent.CheckedChanged += new System.EventHandler(this.IsRemote);
+            this.radioButtonRemote.AutoSize = true;
+            this.radioButtonRemote.Location = new System.Drawing.Point(140, 19);
+            this.radioButtonRemote.Name = "radioButtonRemote";
+            this.radioButtonRemote.Size = new System.Drawing.Size(118, 17);
+            this.radioButtonRemote.TabIndex = 1;
+            this.radioButtonRemote.Text = "Remote connection";
+            this.radioButtonRemote.UseVisualStyleBackColor = true;
+            this.radioButtonRemote.CheckedChanged += new System.EventHandler(this.IsRemote);
             // 
             // radioButtonLocal
             // 
@@ -242,8 +242,8 @@ namespace MelraNia
             this.Size = new System.Drawing.Size(295, 236);
             this.Load += new System.EventHandler(this.OnLoad);
             this.gbTitle.ResumeLayout(false);
-            this.gdLocalRemote.ResumeLayout(false);
-            this.gdLocalRemote.PerformLayout();
+            this.gbLocalRemote.ResumeLayout(false);
+            this.gbLocalRemote.PerformLayout();
             this.gbHostDb.ResumeLayout(false);
             this.gbHostDb.PerformLayout();
             this.gbAuthentication.ResumeLayout(false);
@@ -266,8 +266,8 @@ namespace MelraNia
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Button buttonGetDs;
         private System.Windows.Forms.Button buttonGetDb;
-        private System.Windows.Forms.GroupBox gdLocalRemote;
-        private System.Windows.Forms.RadioButton radioButtonDifferent;
+        private System.Windows.Forms.GroupBox gbLocalRemote;
+        private System.Windows.Forms.RadioButton radioButtonRemote;
         private System.Windows.Forms.RadioButton radioButtonLocal;
     }
 }

@@ -147,17 +147,17 @@ namespace MelraNia
                 cmbHostnames.Items.Clear();
                 foreach (DataRow dr in dt.Rows)
                 {
-                    string S = dr["ServerName"].ToString();
-                    string I = dr["InstanceName"].ToString();
+                    string server = dr["ServerName"].ToString();
+                    string instance = dr["InstanceName"].ToString();
                     // An empty InstanceName lists the server name; otherwise a named instance is
                     // listed as server\instance.
-                    if (I.Length == 0) 
+                    if (instance.Length == 0) 
                     { 
-                        cmbHostnames.Items.Add(S);
+                        cmbHostnames.Items.Add(server);
                     }
                     else
                     {
-                        cmbHostnames.Items.Add(S + "\\" + I);
+                        cmbHostnames.Items.Add(server + "\\" + instance);
                     }
                 }
                 if (cmbHostnames.Items.Count > 0)

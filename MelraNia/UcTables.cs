@@ -17,7 +17,7 @@ namespace MelraNia
     {
         #region _definitions_
 
-        public FormPairCmp __parent;
+        public FormPairCmp parentForm;
         /// <summary>
         /// The numeric order of these members must match the items of cmbCompare, because the
         /// selected index is cast straight to this enum.
@@ -59,7 +59,7 @@ namespace MelraNia
         /// Holds the search word for Matched. List.FindAll takes a predicate with no extra
         /// argument, so Find must set this before every search.
         /// </summary>
-        public static string tmp;
+        public static string seekWord;
 
         /// <summary>
         /// Set by edit handlers to request a full grid rebuild on the next paint.
@@ -71,7 +71,7 @@ namespace MelraNia
 
         public UcTables(FormPairCmp parent)
         {
-            this.__parent = parent;   
+            this.parentForm = parent;   
             InitializeComponent();
 
             dbTblPairList = new List<DbTblPair>();
@@ -140,8 +140,8 @@ namespace MelraNia
             if (dbTblPairList == null)
                 return;
 
-            List<string> source_tables_mirror = tpair.mirror.GetTablesNames();
-            List<string> source_tables_source = tpair.source.GetTablesNames();
+            List<string> mirror_table_names = tpair.mirror.GetTablesNames();
+            List<string> source_table_names = tpair.source.GetTablesNames();
 
             // The mirror table list is loaded once and then reused by every pairing step.
             if (mirDbTblList == null)
@@ -153,7 +153,7 @@ namespace MelraNia
             {
                 DbTblPair pairTables = dbTblPairList[i];
 
-                string matched_table_name = Find(source_tables_mirror, pairTables.srcDbTbl.tableName);
+                string matched_table_name = Find(mirror_table_names, pairTables.srcDbTbl.tableName);
 
                 if (matched_table_name != null)
                 {
@@ -179,36 +179,33 @@ namespace MelraNia
             int missing = 0;
             int added = 0;
 
-            foreach (string table_m in source_tables_mirror)
+            foreach (string table_m in mirror_table_names)
             {
-                if (!source_tables_source.Contains(table_m))
+                if (!source_table_names.Contains(table_m))
                     missing++;
             }
 
-            foreach (string table_s in source_tables_source)
+            foreach (string table_s in source_table_names)
             {
-                if (!source_tables_mirror.Contains(table_s))
+                if (!mirror_table_names.Contains(table_s))
                     added++;
             }
 
             txtStatus.Text = string.Format("Source(s): {0}, Mirror(s): {1}, Connected:{2}, Missing(s): {3}, Additional(s): {4}",
-                source_tables_source.Count, source_tables_mirror.Count, source_tables_source.Count - added, added, missing);
+                source_table_names.Count, mirror_table_names.Count, source_table_names.Count - added, added, missing);
         }
 
         private void SuggestColumns()
         {
-            int i = 0;
-            // i always equals table_index. SuggestColumnsPair takes a position in dbTblPairList.
+            // SuggestColumnsPair takes a position in dbTblPairList.
             for (int table_index = 0; table_index < dbTblPairList.Count; table_index++)
             {
                 DbTblPair pr = dbTblPairList[table_index];
 
                 if (pr.isCompared)
                 {
-                    SuggestColumnsPair(i, pr.srcDbTbl.tableName, pr.mirDbTbl.tableName);
+                    SuggestColumnsPair(table_index, pr.srcDbTbl.tableName, pr.mirDbTbl.tableName);
                 }
-
-                i++;
             }
         }
 
@@ -261,13 +258,13 @@ namespace MelraNia
 
             dgvTables.Rows.Clear();
 
-            int source_tables_count = tpair.mirror.GetTablesNames().Count;
-            string[] source_tables = new string[source_tables_count];
+            int mirror_tables_count = tpair.mirror.GetTablesNames().Count;
+            string[] mirror_tables = new string[mirror_tables_count];
 
             int i = 0;
             foreach (string s in tpair.mirror.GetTablesNames())
             {
-                source_tables[i++] = s;
+                mirror_tables[i++] = s;
             }
 
             for (i = 0; i < dbTblPairList.Count; i++)
@@ -299,7 +296,7 @@ namespace MelraNia
                 row.Cells.Add(srcTableCell);
 
                 DataGridViewComboBoxCell combo = new DataGridViewComboBoxCell();
-                combo.Items.AddRange(source_tables);
+                combo.Items.AddRange(mirror_tables);
 
                 if (dbPr.mirDbTbl != null && dbPr.mirDbTbl.tableName.Length > 0)
                     combo.Value = dbPr.mirDbTbl.tableName;
@@ -308,7 +305,7 @@ namespace MelraNia
 
                 DataGridViewTextBoxCell txtCell = new DataGridViewTextBoxCell();
                 
-                if (dbPr.cmpTblStatus != 0)
+                if (dbPr.cmpTblStatus != CMP_TBL_STATUS.NONE)
                 {
                     txtCell.Value = dbPr.cmpTblStatus + "";
                 }
@@ -367,18 +364,18 @@ namespace MelraNia
 
             int count_columns = mirDbCols.Count;
 
-            string[] source_columns = null;
+            string[] mirror_columns = null;
 
             if (count_columns > 0)
             {
-                source_columns = new string[count_columns];
+                mirror_columns = new string[count_columns];
 
                 int j = 0;
                 foreach (DbCol col in mirDbCols)
                 {
                     // The combo items are Display() strings, not column names. MirrorColumnChanged
                     // matches the chosen value back with Display().
-                    source_columns[j++] = col.Display();
+                    mirror_columns[j++] = col.Display();
                 }
             }
 
@@ -405,14 +402,14 @@ namespace MelraNia
                         DataGridViewComboBoxCell colCombo = new DataGridViewComboBoxCell();
 
                         // With no mirror columns, the combo offers only "NOT SET" and stays empty.
-                        if (count_columns == 0 || source_columns == null || source_columns.Length == 0)
+                        if (count_columns == 0 || mirror_columns == null || mirror_columns.Length == 0)
                         {
                             colCombo.Items.Add("not set".ToUpper());
                             colCombo.Value = "";
                         }
                         else
                         {
-                            colCombo.Items.AddRange(source_columns);
+                            colCombo.Items.AddRange(mirror_columns);
 
                             if (dbPr.mir_column != null && dbPr.mir_column.colName.Length > 0)
                             {
@@ -426,7 +423,7 @@ namespace MelraNia
 
                         // A cmp_explain without isError shows as a warning. With isError it shows
                         // as an error, and the detail goes in the tooltip.
-                        if (dbPr.cmp_columns != 0) // 0 == not set
+                        if (dbPr.cmp_columns != CMP_COL_STATUS.NONE)
                         {
                             if (dbPr.cmp_explain == null)
                             {
@@ -569,9 +566,9 @@ namespace MelraNia
 
             if (res == DialogResult.Yes)
             {
-                // Selecting index 2 fires cmbKeys_SelectedIndexChanged. That switches the filter
-                // to INVALID_ONLY and redisplays.
-                cmbKeys.SelectedIndex = 2;
+                // Selecting INVALID_ONLY's index fires cmbKeys_SelectedIndexChanged. That switches
+                // the filter to INVALID_ONLY and redisplays.
+                cmbKeys.SelectedIndex = (int)SHOW_KEYS.INVALID_ONLY;
             }
         }
 
@@ -587,10 +584,9 @@ namespace MelraNia
                 {
                     DbMetaResult dbres = dbTblPairList[i].MetaCompare();
 
-                    // The cast assumes MetaCompare on a table pair returns a DbTblResult.
-                    dbTblPairList[i].cmpTblStatus = ((DbTblResult)dbres).dbTblStatus;
+                    dbTblPairList[i].cmpTblStatus = dbres.dbTblStatus;
 
-                    if (((DbTblResult)dbres).dbTblStatus == CMP_TBL_STATUS.NOT_PROPERLY_DEFINED)
+                    if (dbres.dbTblStatus == CMP_TBL_STATUS.NOT_PROPERLY_DEFINED)
                         dbTblPairList[i].isCompared = false;
                     else
                         dbTblPairList[i].isCompared = true;
@@ -671,9 +667,9 @@ namespace MelraNia
         /// Pairs each source column with the first mirror column whose name matches, ignoring case.
         /// A source column with no match is unchecked.
         /// </summary>
-        private void SuggestColumnsPair(int table_name_index, string src_table_name, string mir_table_name)
+        private void SuggestColumnsPair(int pair_index, string src_table_name, string mir_table_name)
         {
-            if (dbTblPairList[table_name_index].dbColPairList == null)
+            if (dbTblPairList[pair_index].dbColPairList == null)
                 return;
 
             if (mirDbTblList == null)
@@ -701,9 +697,9 @@ namespace MelraNia
                 mir_table_columns.Add(col.colName);
             }
 
-            for (int i = 0; i < dbTblPairList[table_name_index].dbColPairList.Count; i++)
+            for (int i = 0; i < dbTblPairList[pair_index].dbColPairList.Count; i++)
             {
-                DbColPair colPair = dbTblPairList[table_name_index].dbColPairList[i];
+                DbColPair colPair = dbTblPairList[pair_index].dbColPairList[i];
 
                 string matched_col_name = Find(mir_table_columns, colPair.src_column.colName);
 
@@ -835,8 +831,6 @@ namespace MelraNia
 
         private void MirrorColumnChanged(object sender, DataGridViewCellEventArgs e)
         {
-            int index_row = dgvColumns.CurrentRow.Index;
-
             DataGridViewRow row = dgvColumns.CurrentRow;
 
             int i = 0;
@@ -849,7 +843,7 @@ namespace MelraNia
             {
                 case 0:  // check column
 
-                    bool chout = Convert.ToBoolean(row.Cells[0].Value + "");
+                    bool isCompared = Convert.ToBoolean(row.Cells[0].Value + "");
                     
                     currentMirTable = dgvTables.CurrentRow.Cells[2].Value + "";
                     currentTable = dgvTables.CurrentRow.Cells[1].Value + "";
@@ -864,13 +858,12 @@ namespace MelraNia
                         {
                             if (dbTblPairList[i].mirDbTbl != null && dbTblPairList[i].mirDbTbl.tableName == currentMirTable && dbTblPairList[i].srcDbTbl.tableName == currentTable)
                             {
-                                dbTblPairList[i].dbColPairList[e.RowIndex].isCompared = chout;
+                                dbTblPairList[i].dbColPairList[e.RowIndex].isCompared = isCompared;
                                 break;
                             }
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
-                            string msg = ex.Message;
                         }
                     }
 
@@ -904,9 +897,8 @@ namespace MelraNia
                                 }
                             }
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
-                            string msg = ex.Message;
                         }
                     }
 
@@ -914,7 +906,7 @@ namespace MelraNia
 
                 case 4: // key column
 
-                    bool ckey = Convert.ToBoolean(row.Cells[4].Value + "");
+                    bool isKey = Convert.ToBoolean(row.Cells[4].Value + "");
 
                     currentMirTable = dgvTables.CurrentRow.Cells[2].Value + "";
                     currentTable = dgvTables.CurrentRow.Cells[1].Value + "";
@@ -929,15 +921,14 @@ namespace MelraNia
                             {
                                 // Setting a key marks the column pair, the source column at the
                                 // same row index and the mirror column paired with it.
-                                dbTblPairList[i].dbColPairList[e.RowIndex].isKey = ckey;
-                                dbTblPairList[i].srcDbTbl.dbColList[e.RowIndex].isKeyCmp = ckey;
-                                dbTblPairList[i].dbColPairList[e.RowIndex].mir_column.isKeyCmp = ckey;
+                                dbTblPairList[i].dbColPairList[e.RowIndex].isKey = isKey;
+                                dbTblPairList[i].srcDbTbl.dbColList[e.RowIndex].isKeyCmp = isKey;
+                                dbTblPairList[i].dbColPairList[e.RowIndex].mir_column.isKeyCmp = isKey;
                                 break;
                             }
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
-                            string msg = ex.Message;
                         }
                     }
 
@@ -950,7 +941,7 @@ namespace MelraNia
         /// </summary>
         private string Find(List<string> table, string seek_word)
         {
-            tmp = seek_word;
+            seekWord = seek_word;
 
             List<string> results = table.FindAll(Matched);
 
@@ -966,7 +957,7 @@ namespace MelraNia
         /// </summary>
         private static bool Matched(string s)
         {
-            if (s.ToLower().Length > 0 && s.ToLower() == tmp.ToLower())
+            if (s.ToLower().Length > 0 && s.ToLower() == seekWord.ToLower())
                 return true;
             else
                 return false;
